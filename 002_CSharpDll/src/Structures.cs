@@ -42,7 +42,7 @@ namespace CSharpDll
 				System.Data.SQLite.SQLiteConnection conn;
 
 				// Database file is in Debug directory
-				conn = new System.Data.SQLite.SQLiteConnection("Data Source=C:\\Users\\sampleuser\\Documents\\VSProjects\\FortranStructures\\FortranStructures\\Debug\\TestSQLite.db;Version=3;");
+				conn = new System.Data.SQLite.SQLiteConnection("Data Source=C:\\Users\\user\\Documents\\VSProjects\\FortranStructures\\FortranStructures\\Debug\\TestSQLite.db;Version=3;");
 
 				try { 
        
