@@ -1,3 +1,4 @@
+using System;
 using System.Data.SQLite;
 using System.IO;
 using System.Reflection;
@@ -39,6 +40,25 @@ namespace Tests
 			}
 			conn.Close();
 			Assert.Equal("Me 888;Myself 123;Alice 321;Me 888;Myself 123;Alice 321;", rows);
+		}
+
+		[Fact]
+		public void ConsoleProgramReportsAFailureAndSetsExitCode1()
+		{
+			var error = new StringWriter();
+			Console.SetError(error);
+			File.Delete(filename);
+			Directory.CreateDirectory(filename);
+			RunConsoleProgram();
+			Directory.Delete(filename);
+			Assert.Equal(1, Environment.ExitCode);
+			Environment.ExitCode = 0;
+			File.WriteAllText(filename, "not a database");
+			RunConsoleProgram();
+			File.Delete(filename);
+			Assert.Equal(1, Environment.ExitCode);
+			Environment.ExitCode = 0;
+			Assert.Contains("file is not a database", error.ToString());
 		}
 
 		[Fact]

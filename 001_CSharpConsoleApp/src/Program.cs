@@ -13,7 +13,7 @@ namespace CSharpConsoleApp
 
 		private static void Foo()
 		{
-			// Every exception is swallowed, so failures produce no output.
+			// Every exception is written to the error output and sets exit code 1.
 			try
 			{
 				var filename = "C:\\Users\\user\\Documents\\VSProjects\\FortranStructures\\FortranStructures\\Debug\\TestSQLite.db";
@@ -46,16 +46,20 @@ namespace CSharpConsoleApp
 					cmd.CommandText = "insert into highscores (name, score) values ('Alice', 321)";
 					cmd.ExecuteNonQuery();
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					Console.Error.WriteLine(ex.Message);
+					Environment.ExitCode = 1;
 				}
 				finally
 				{
 					conn?.Close();
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Console.Error.WriteLine(ex.Message);
+				Environment.ExitCode = 1;
 			}
 		}
 	}
