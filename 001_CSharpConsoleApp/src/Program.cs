@@ -8,10 +8,10 @@ namespace CSharpConsoleApp
 	{
 		static void Main(string[] args)
 		{
-			Foo();
+			AppendHighscores();
 		}
 
-		private static void Foo()
+		private static void AppendHighscores()
 		{
 			// Every exception is written to the error output and sets exit code 1.
 			try
