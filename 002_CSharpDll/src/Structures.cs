@@ -58,8 +58,8 @@ namespace CSharpDll
 
 					// When no row matches, ExecuteScalar gives null and this yields an empty
 					// string, so Title comes back as all spaces.
-					string IDstring = Convert.ToString(sql_cmd.ExecuteScalar());
-					myStruct.Title = IDstring.PadRight(LENSTRING).ToCharArray();
+					string name = Convert.ToString(sql_cmd.ExecuteScalar());
+					myStruct.Title = name.PadRight(LENSTRING).ToCharArray();
 				}
 				catch (Exception ex) {
 					// Padding then cutting makes the array exactly 512 chars, matching SizeConst
